@@ -16,6 +16,8 @@ public class PlayerHealth : Health
         // The die sound is played before base.OnDeath destroys the player object.
         player.PlaySound(player.dieSound);
         base.OnDeath();
+        GameController gc = GameObject.Find("GameController").GetComponent<GameController>();
+        gc.EndGame();
         
     }
 }
