@@ -79,21 +79,21 @@ public static class Program
             {
                 line += " flipped";
             }
-            if (go.GetComponent<Animator>())
+            if (go.GetComponent<Animator>() is Animator animator)
             {
-                line += " anim=" + go.GetComponent<Animator>().GetInteger("AnimState");
+                line += " anim=" + animator.GetInteger("AnimState");
             }
-            if (go.GetComponent<Health>())
+            if (go.GetComponent<Health>() is Health health)
             {
-                line += " health=" + go.GetComponent<Health>().HealthRemaining;
+                line += " health=" + health.HealthRemaining;
             }
-            if (go.GetComponent<Image>())
+            if (go.GetComponent<Image>() is Image image)
             {
-                line += $" fill={go.GetComponent<Image>().fillAmount:0.###}";
+                line += $" fill={image.fillAmount:0.###}";
             }
-            if (go.GetComponent<Text>())
+            if (go.GetComponent<Text>() is Text text)
             {
-                line += " text=\"" + go.GetComponent<Text>().text.Replace("\n", "\\n") + "\"";
+                line += " text=\"" + text.text.Replace("\n", "\\n") + "\"";
             }
             output.WriteLine(line);
         }
