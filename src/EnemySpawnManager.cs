@@ -17,9 +17,9 @@ public class EnemySpawnManager : MonoBehaviour
     void Update()
     {
         // A new wave starts on any frame with no Enemy-tagged objects, including the first frame
-        // of the scene.
+        // of the scene, until the game is won.
         GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
-        if(enemies.Length == 0)
+        if(enemies.Length == 0 && !Game.won)
         {
             SpawnWave();
         }

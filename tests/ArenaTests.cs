@@ -49,7 +49,9 @@ public class ArenaTests
         Assert.EndsWith("anim=1 health=9", player);
         Assert.DoesNotContain("(0.00, 0.00)", player);
 
-        run.Play("60 400 300");
+        // Space in hurt frames neither dodges nor ends them early.
+        run.Play("1 400 300 Space", "60 400 300");
+        Assert.Equal(0, run.Count("sound dodge"));
         Assert.Equal(1, run.Count("sound damage"));
     }
 
@@ -73,6 +75,13 @@ public class ArenaTests
         Assert.True(Game.won);
         Assert.Contains(Text("BigText"), GameObject.Find("GameController").GetComponent<GameController>().goodEndings);
         Assert.Equal("Thanks for playing!", Text("LittleText"));
+        // The ending stays as it was picked.
+        string ending = Text("BigText");
+        for (int frame = 0; frame < 20; frame++)
+        {
+            run.Play("1 400 300");
+            Assert.Equal(ending, Text("BigText"));
+        }
     }
 
     [Fact]
