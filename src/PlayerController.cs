@@ -73,6 +73,7 @@ public class PlayerController : MonoBehaviour
 
     private Rigidbody2D rb;
     private bool canDodge;
+    private bool dodgePressed; // seen in Update, kept for the next fixed step
     private Vector2 velocity; // of player
 
     private Transform tr;
@@ -121,6 +122,15 @@ public class PlayerController : MonoBehaviour
         audio = GetComponent<AudioSource>();
     }
 
+    // A press lasts one frame, and a frame can pass with no fixed step, so it is kept until one.
+    private void Update()
+    {
+        if (actions.dodge.WasPressed)
+        {
+            dodgePressed = true;
+        }
+    }
+
     /// <summary>
     /// In FixedUpdate, Time.deltaTime is the fixed step (0.02 s by default). With momentum 1,
     /// velocity closes 2% of the gap to the target each step, or 0.4% while not vulnerable, which
@@ -128,8 +138,8 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     private void FixedUpdate() // runs on the fixed physics timestep
     {
-        // A dodge press takes priority over movement for that step.
-        if( actions.dodge.WasPressed && canDodge){
+        // A dodge press takes priority over movement for that step. None starts in hurt frames.
+        if( (actions.dodge.WasPressed || dodgePressed) && canDodge && myHealth.vulnerable){
             StartCoroutine( Dodge() );
         }
         else if (myHealth.vulnerable)
@@ -157,6 +167,7 @@ public class PlayerController : MonoBehaviour
             // we are taking damage currently, so do no move)
             velocity = Vector2.zero;
         }
+        dodgePressed = false;
     
         // https://docs.unity3d.com/ScriptReference/Vector2.Lerp.html
         // in fixedupdate because lerping like this is physics. lerping in update would allow changes in framerate to affect movement

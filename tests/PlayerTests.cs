@@ -29,4 +29,12 @@ public class PlayerTests
         run.Play("5 400 300", "1 400 300 Space");
         Assert.Equal(2, run.Count("sound dodge"));
     }
+
+    [Fact]
+    public void SpaceDodgesWhileACircleSlowsTime()
+    {
+        // At a fifth of the speed most frames have no fixed step; Space is pressed on one of them.
+        Playthrough run = Playthrough.Started().Play("1 200 100 Mouse1", "3 200 100", "1 200 100 Space", "5 200 100");
+        Assert.Equal(1, run.Count("sound dodge"));
+    }
 }
