@@ -69,7 +69,7 @@ public class DrawOnTextureController : MonoBehaviour
     }
 
     /// <summary>
-    /// Each read allocates a new Texture2D and copies the canvas into it.
+    /// Each read copies the canvas into the same Texture2D, made on the first read.
     /// </summary>
     public Texture2D texture
     {
@@ -127,6 +127,13 @@ public class DrawOnTextureController : MonoBehaviour
     }
 
 
+    // The canvas and its copy are not freed with the object, so they go with it here.
+    void OnDestroy()
+    {
+        Destroy(renderTexture);
+        Destroy(_texture);
+    }
+
     void ClearTexture()
     {
         Graphics.SetRenderTarget(renderTexture);
@@ -156,7 +163,10 @@ public class DrawOnTextureController : MonoBehaviour
     {
         Graphics.SetRenderTarget(renderTexture);
 
-        _texture = new Texture2D((int)size.x, (int)size.y);
+        if (_texture == null)
+        {
+            _texture = new Texture2D((int)size.x, (int)size.y);
+        }
         // ReadPixels copies from the active render target, which is why the target is set first.
         _texture.ReadPixels(new Rect(Vector2.zero, size), 0, 0);
         
