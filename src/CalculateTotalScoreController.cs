@@ -12,7 +12,7 @@ public class CalculateTotalScoreController : MonoBehaviour
 
     void Start()
     {
-        targetCircle = (SpriteRenderer)transform.Find("Sprite_TargetCircle").gameObject.GetComponent<SpriteRenderer>();
+        targetCircle = transform.Find("Sprite_TargetCircle").gameObject.GetComponent<SpriteRenderer>();
         drawingSurface = transform.Find("Sprite_DrawingSurface").gameObject.GetComponent<DrawOnTextureController>();
         circleEffect = GetComponent<CircleEffectController>();
     }
@@ -82,7 +82,6 @@ public class CalculateTotalScoreController : MonoBehaviour
     {
         // Fraction of the target's pixels that the player covered; strokes outside the target
         // never lower it. Example: 1000 target pixels with 600 covered gives 0.6.
-        float adjusted_score = (float)hit / (float)(hit+missed);
-        return adjusted_score;
+        return (float)hit / (hit+missed);
     }
 }

@@ -40,8 +40,7 @@ public class CircleSpawner : MonoBehaviour
             // seconds. Example: at 2 scaled seconds the scale is 0.2 + 0.8 * 0.5 = 0.6. Lerp
             // clamps t, so after that it stays at 1.
             curTimeSlow += Time.deltaTime;
-            float newTimeSlow = Mathf.Lerp(maxTimeSlow, 1f, curTimeSlow/timeSlowLength);
-            Time.timeScale = newTimeSlow;
+            Time.timeScale = Mathf.Lerp(maxTimeSlow, 1f, curTimeSlow/timeSlowLength);
         }
 
         // Only one circle can exist at a time.

@@ -110,7 +110,6 @@ public class DrawOnTextureController : MonoBehaviour
 
         var dist = Vector2.Distance(mousePos, lastMousePosition);
         var dir = (mousePos - lastMousePosition);
-        var v = new Vector2();
 
         // Fraction of the segment between stamps. Example: a 12.04 pixel move gives steps 0.83, so
         // stamps fall at alpha 0 and 0.83. The end point is stamped next frame as the new start.
@@ -120,8 +119,7 @@ public class DrawOnTextureController : MonoBehaviour
         float alpha = 0f;
         while(alpha < 1)
         {
-            v = lastMousePosition + dir * alpha;
-            DrawBrushAt(v);
+            DrawBrushAt(lastMousePosition + dir * alpha);
             alpha += steps;
         }
     }
@@ -154,9 +152,7 @@ public class DrawOnTextureController : MonoBehaviour
         Bounds rendererBounds = renderer.bounds;
         // Maps the mouse to canvas pixels with the origin at bottom-left. The sprite centre gives
         // (512, 512); points off the sprite fall outside 0..1024.
-        Vector2 size = new Vector2(relativeMousePos.x/rendererBounds.size.x * this.size.x, relativeMousePos.y/rendererBounds.size.y * this.size.y);
-        
-        return size;
+        return new Vector2(relativeMousePos.x/rendererBounds.size.x * size.x, relativeMousePos.y/rendererBounds.size.y * size.y);
     }
 
     void CalculateTexture()
