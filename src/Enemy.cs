@@ -15,7 +15,7 @@ public abstract class Enemy : MonoBehaviour
     private Rigidbody2D rb;
     private Vector2 moveDir;
     private bool touchingPlayer;
-    private PlayerController playerObj;
+    private PlayerController playerController;
 
     private Health myHealth;
 
@@ -35,7 +35,7 @@ public abstract class Enemy : MonoBehaviour
 
         if (player)
         {
-            playerObj = player.GetComponent<PlayerController>();
+            playerController = player.GetComponent<PlayerController>();
         }
     }
 
@@ -47,7 +47,7 @@ public abstract class Enemy : MonoBehaviour
     {
         if (other.gameObject.CompareTag("Player"))
         {
-            playerObj.Hurt(tr.position, damageStrength);
+            playerController.Hurt(tr.position, damageStrength);
             touchingPlayer = true;
         }
     }
