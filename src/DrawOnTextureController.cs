@@ -105,7 +105,7 @@ public class DrawOnTextureController : MonoBehaviour
     void HandleLineDraw(Vector2 mousePos)
     {
         // alpha = the percentage along the way we are.
-        // suppose our start point is (0,0) and our end point is (9, 8). the distance is about 12 (12.0401)
+        // suppose our start point is (0,0) and our end point is (9, 8). the distance is about 12 (12.0416)
         // So we will draw our brush 'steps' away from the start point until we get to the end point.
 
         var dist = Vector2.Distance(mousePos, lastMousePosition);
